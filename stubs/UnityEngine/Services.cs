@@ -99,6 +99,10 @@ namespace UnityEngine
         }
 
         static Store store;
+        static JsonSerializerOptions format = new JsonSerializerOptions
+        {
+            WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
+        };
 
         static string FilePath
         {
@@ -124,7 +128,7 @@ namespace UnityEngine
         static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(store));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(store, format));
         }
 
         public static string GetString(string key)
