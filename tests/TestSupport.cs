@@ -39,13 +39,14 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Starts the program and touches Play, which loads "Game".
+    /// Starts the program and touches Play, which loads "Game"; its first frame draws the board.
     /// </summary>
     protected static void StartGame()
     {
         Host.Start();
         Tap("b_play_touch");
         Assert.NotNull(GameObject.Find("HD1"));
+        Host.Handle("wait 0.04");
     }
 
     protected static Vector3 ScreenOf(string name)
@@ -69,7 +70,12 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static void Drag(int card, string holder)
     {
-        Touch("down", ScreenOf("" + card));
+        Drag(ScreenOf("" + card), holder);
+    }
+
+    protected static void Drag(Vector3 from, string holder)
+    {
+        Touch("down", from);
         Touch("move", ScreenOf(holder));
         Touch("up", ScreenOf(holder));
     }
