@@ -6,29 +6,6 @@ using Xunit;
 
 public class GameJobTests : GameTest
 {
-    static Vector3 At(string name)
-    {
-        return GameObject.Find(name).transform.position;
-    }
-
-    static List<List<int>> Holders()
-    {
-        return Enumerable.Range(0, 16).Select(i => BoardData.Instance.getHolderData(i).ToList()).ToList();
-    }
-
-    /// <summary>
-    /// The cards of a column step down from its holder, each nearer the camera.
-    /// </summary>
-    static void AssertStacked(int holderIdx, float stepY)
-    {
-        Vector3 holder = At("HD" + (holderIdx + 1));
-        List<int> cards = BoardData.Instance.getHolderData(holderIdx);
-        for (int k = 0; k < cards.Count; k++)
-        {
-            Assert.Equal(holder - new Vector3(0f, stepY * k, Constant.CARD_LAYER_STEP_Z * (k + 1)), At("" + cards[k]));
-        }
-    }
-
     [Fact]
     public void PlayDealsAndDrawsEveryCardAndTheTimerCounts()
     {

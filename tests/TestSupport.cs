@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -47,6 +48,29 @@ public abstract class GameTest : IDisposable
         Tap("b_play_touch");
         Assert.NotNull(GameObject.Find("HD1"));
         Host.Handle("wait 0.04");
+    }
+
+    protected static Vector3 At(string name)
+    {
+        return GameObject.Find(name).transform.position;
+    }
+
+    protected static List<List<int>> Holders()
+    {
+        return Enumerable.Range(0, 16).Select(i => BoardData.Instance.getHolderData(i).ToList()).ToList();
+    }
+
+    /// <summary>
+    /// The cards of a column step down from its holder, each nearer the camera.
+    /// </summary>
+    protected static void AssertStacked(int holderIdx, float stepY)
+    {
+        Vector3 holder = At("HD" + (holderIdx + 1));
+        List<int> cards = BoardData.Instance.getHolderData(holderIdx);
+        for (int k = 0; k < cards.Count; k++)
+        {
+            Assert.Equal(holder - new Vector3(0f, stepY * k, Constant.CARD_LAYER_STEP_Z * (k + 1)), At("" + cards[k]));
+        }
     }
 
     protected static Vector3 ScreenOf(string name)

@@ -22,7 +22,7 @@ namespace Facebook
 
     public static class FB
     {
-        public static bool IsLoggedIn { get; private set; }
+        public static bool IsLoggedIn { get; set; }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
