@@ -21,7 +21,9 @@ public abstract class GameTest : IDisposable
     [ModuleInitializer]
     internal static void UseOwnPrefs()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "cardgame-tests-" + Environment.ProcessId + ".json"));
+        string prefs = Path.Combine(Path.GetTempPath(), "cardgame-tests-" + Environment.ProcessId + ".json");
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
     }
 
     protected GameTest()
