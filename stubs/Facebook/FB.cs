@@ -11,13 +11,12 @@ namespace Facebook
 
     public enum HttpMethod
     {
-        GET, POST, DELETE
+        POST
     }
 
     public class FBResult
     {
         public string Error;
-        public string Text = "";
     }
 
     public static class FB

@@ -6,7 +6,7 @@ namespace GoogleMobileAds.Api
 {
     public enum AdPosition
     {
-        Top, Bottom
+        Bottom
     }
 
     public class AdSize

@@ -8,7 +8,7 @@ namespace StartApp
     {
         public enum BannerPosition
         {
-            BOTTOM, TOP
+            BOTTOM
         }
 
         public static void init()

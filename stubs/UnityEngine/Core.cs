@@ -17,7 +17,7 @@ namespace UnityEngine
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = (original is Component) ? ((Component)original).gameObject : (GameObject)original;
+            GameObject source = (GameObject)original;
             GameObject copy = new GameObject(source.name + "(Clone)");
             copy.tag = source.tag;
             copy.layer = source.layer;
@@ -217,7 +217,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour

@@ -91,7 +91,7 @@ namespace UnityEngine
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in behaviours.Where(b => b.enabled))
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 Call(behaviour, "Update");
             }

@@ -17,14 +17,11 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool isTrigger;
 
-        public virtual Bounds bounds
-        {
-            get { return new Bounds { min = transform.position, max = transform.position }; }
-        }
+        public abstract Bounds bounds { get; }
     }
 
     /// <summary>

@@ -94,13 +94,6 @@ namespace UnityEngine
         /// </summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            for (int y = 0; y < (int)source.height && destY + y < height; y++)
-            {
-                for (int x = 0; x < (int)source.width && destX + x < width; x++)
-                {
-                    Array.Clear(pixels, ((destY + y) * width + destX + x) * 3, 3);
-                }
-            }
         }
 
         public void Apply()
