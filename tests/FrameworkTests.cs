@@ -90,6 +90,16 @@ public class FrameworkTests : GameTest
         Assert.Equal(width / font.GetCharUvHeight() / 2f, go.transform.position.x, 4);
         Assert.Same(text.TextureMaterial, go.GetComponent<Renderer>().material);
         Assert.False(text.Active);
+
+        GameObject right = Quad("right");
+        StringUV rightText = right.AddComponent<StringUV>();
+        rightText.TextureMaterial = text.TextureMaterial;
+        rightText.FontDbConfig = "FontUvCfg";
+        rightText.Text = "1 2x";
+        rightText.TextAlign = Alignment.Right;
+        rightText.Active = true;
+        Frames(1);
+        Assert.Equal(-width / font.GetCharUvHeight() / 2f, right.transform.position.x, 4);
     }
 
     [Fact]
