@@ -101,6 +101,7 @@ public class FacebookManager : MonoBehaviour {
 		tex.Apply();
 		
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "barcrawling.png");
 		wwwForm.AddField("name", "Just play. Have fun. Enjoy the game !");

@@ -67,6 +67,7 @@ public class BoardDataTests : GameTest
         Assert.Equal(new[] { 18 }, Board.getCardsAbove(18, 0));
         Assert.Equal(new[] { 26, 21, 18 }, Board.getCardsAbove(26, 0));
         Assert.Empty(Board.getCardsAbove(20, 1));
+        Assert.Empty(Board.getCardsAbove(25, 1));
         Assert.Empty(Board.getCardsAbove(7, 0));
     }
 

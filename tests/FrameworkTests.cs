@@ -90,6 +90,10 @@ public class FrameworkTests : GameTest
         Assert.Equal(width / font.GetCharUvHeight() / 2f, go.transform.position.x, 4);
         Assert.Same(text.TextureMaterial, go.GetComponent<Renderer>().material);
         Assert.False(text.Active);
+        text.Text = "12";
+        text.Active = true;
+        Frames(1);
+        Assert.Equal(font.GetStringLengthUv("12") / font.GetCharUvHeight() / 2f, go.transform.position.x, 4);
 
         GameObject right = Quad("right");
         StringUV rightText = right.AddComponent<StringUV>();
@@ -202,6 +206,19 @@ public class FrameworkTests : GameTest
         Vector3 stopped = mover.transform.position;
         Frames(5);
         Assert.Equal(stopped, mover.transform.position);
+        Assert.False(GameState.Instance.Lock);
+
+        // With an empty path the loop ends at its start and lets go of the lock.
+        MoveController still = new GameObject("still").AddComponent<MoveController>();
+        if (slide)
+        {
+            still.SlideLoopOnPath(new Vector3[0], 15f, mode, true);
+        }
+        else
+        {
+            still.JumpLoopOnPath(new Vector3[0], mode, true);
+        }
+        Frames(2);
         Assert.False(GameState.Instance.Lock);
     }
 

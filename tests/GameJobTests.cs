@@ -26,6 +26,11 @@ public class GameJobTests : GameTest
         Assert.True(At("HD12").x < 0 && At("HD16").x > 0 && At("HD9").y > At("HD1").y);
         Assert.Equal("00:01", BoardData.Instance.getTimer());
         Assert.Equal(20, GameObject.Find("t_timer").GetComponent<MeshFilter>().mesh.vertices.Length);
+
+        TimerCtrl timer = GameObject.Find("t_timer").GetComponent<TimerCtrl>();
+        timer.TextAlign = DORDAVIO.Utils.Alignment.Left;
+        Host.Handle("wait 1");
+        Assert.Equal(timer.transform.localScale.x / 2f, timer.transform.position.x, 4);
     }
 
     [Fact]

@@ -62,9 +62,8 @@ namespace APP
             for (int i = 0; i < 52; i ++)
             {
                 int tmp = ordercard[i];
-                // Range(0, 51) with ints excludes 51, so the last card can only move by being
-                // swapped as i; the shuffle is not uniform.
-                int rand = UnityEngine.Random.Range(0, 51);
+                // Range(0, 52) with ints excludes 52, so any of the 52 places can be drawn.
+                int rand = UnityEngine.Random.Range(0, 52);
                 ordercard[i] = ordercard[rand];
                 ordercard[rand] = tmp;
             }
@@ -132,8 +131,7 @@ namespace APP
 
         /// <summary>
         /// Returns the run being dragged: the top card alone, or from cValue to the end of the
-        /// column. Cards are only tested pairwise at idx and idx+1, so the run below that pair is
-        /// not checked.
+        /// column when each card of it fits on the one below.
         /// </summary>
         public List<int> getCardsAbove(int cValue, int holderIdx)
         {
@@ -154,7 +152,12 @@ namespace APP
             }
 
             // Runs of more than one card are only allowed in columns.
-            if (holderIdx < 8 && isTwoCardSuite(_columns[holderIdx][idx], _columns[holderIdx][idx + 1]))
+            int end = idx;
+            while (end < _columns[holderIdx].Count - 1 && isTwoCardSuite(_columns[holderIdx][end], _columns[holderIdx][end + 1]))
+            {
+                end ++;
+            }
+            if (holderIdx < 8 && end == _columns[holderIdx].Count - 1)
             {
                 return _columns[holderIdx].GetRange(idx, _columns[holderIdx].Count - idx);
             }

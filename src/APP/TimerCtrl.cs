@@ -15,6 +15,7 @@ namespace APP{
 		public string FontDbConfig;
 
 		private DORDAVIO.Utils.FontDB fontDB;
+		private float alignShift;
 		
 		void Start(){
 			renderer.material = TextureMaterial;
@@ -60,18 +61,21 @@ namespace APP{
 			// height, e.g. a length of 2.5 over a height of 0.5 with Height 1 gives scaleX 5.
 			float _scaleX = _strLength / _heightChar * Height;
 			transform.localScale = new Vector3(_scaleX,Height,0.1f);
+			float _shift = 0;
 			switch (TextAlign){
 				case Alignment.Left:
-					// Left and right alignment move the position by half the width on every draw
-					// call, so repeated draws keep shifting it.
-					transform.position += new Vector3(_scaleX/2,0,0);
+					// Left and right alignment move the position by half the width; the shift of the
+					// last draw is taken back, so repeated draws keep the text in place.
+					_shift = _scaleX/2;
 					break;
 				case Alignment.Right:
-					transform.position -= new Vector3(_scaleX/2,0,0);
+					_shift = -_scaleX/2;
 					break;									
 				default:								
 					break;
 			}
+			transform.position += new Vector3(_shift - alignShift,0,0);
+			alignShift = _shift;
 			
 			int _length = text.Length;												//num char
 			Vector3[] newVertices = new Vector3[_length*4];

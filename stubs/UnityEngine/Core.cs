@@ -42,6 +42,18 @@ namespace UnityEngine
             }
             return copy;
         }
+
+        /// <summary>
+        /// Lets go of what the object holds for the engine: a texture drops its pixels.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+            obj.Release();
+        }
+
+        internal virtual void Release()
+        {
+        }
     }
 
     public enum SendMessageOptions

@@ -67,7 +67,7 @@ namespace UnityEngine
         public Texture mainTexture;
     }
 
-    public class Texture
+    public class Texture : Object
     {
         public int width;
         public int height;
@@ -87,6 +87,11 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             pixels = new byte[width * height * 3];
+        }
+
+        internal override void Release()
+        {
+            pixels = null;
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace DORDAVIO.Draw {
 		public Alignment TextAlign = Alignment.Center;
 
 		FontDB fontDB = null;
+		float alignShift = 0f;
 
 		void Start() {
 			renderer.material = TextureMaterial;
@@ -38,15 +39,18 @@ namespace DORDAVIO.Draw {
 			// height of 0.25 UV with Height 1 give an x scale of 2.
 			float scaleValue = textWidth / YUvHeight * Height;
 			transform.localScale = new Vector3(scaleValue, Height, 0.1f);
-			// The alignment shift is added to the current position on every draw, not assigned.
+			// The alignment shift replaces the one of the last draw, so redraws keep the text in place.
+			float shift = 0f;
 			switch (this.TextAlign) {
 				case Alignment.Left:
-					transform.position += new Vector3(scaleValue/2f, 0, 0);
+					shift = scaleValue/2f;
 					break;
 				case Alignment.Right:
-					transform.position += new Vector3(-scaleValue/2f, 0, 0);
+					shift = -scaleValue/2f;
 					break;
 			}
+			transform.position += new Vector3(shift - alignShift, 0, 0);
+			alignShift = shift;
 
 			int textLength = text.Length;
 

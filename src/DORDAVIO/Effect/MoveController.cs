@@ -138,7 +138,7 @@ namespace DORDAVIO.Effect {
 				}
 
 				Queue qSwap = new Queue();
-				while (Playing) {
+				while (Playing && qPath.Count > 0) {
 					Vector3 nextPos = (Vector3) qPath.Dequeue();
 					if (qSwap.Count == 0) {
 						transform.position = nextPos;
@@ -165,7 +165,7 @@ namespace DORDAVIO.Effect {
 				qPath.Push(transform.position);
 
 				Stack qSwap = new Stack();
-				while (Playing) {
+				while (Playing && qPath.Count > 0) {
 					Vector3 nextPos = (Vector3) qPath.Pop();
 					// The first pop of a round is the point just reached, so the turn takes no
 					// time and adds no extra pause.
@@ -185,8 +185,8 @@ namespace DORDAVIO.Effect {
 				}
 
 			}
-			// This line is reached only after Playing turns false, because the loops above never
-			// end by themselves.
+			// This line is reached after Playing turns false, or at once for an empty path, which
+			// leaves nothing to visit after the snap to the start.
 			GameState.Instance.Lock = (lockBoard)?false:GameState.Instance.Lock;
 		}
 
@@ -216,7 +216,7 @@ namespace DORDAVIO.Effect {
 				}
 
 				Queue qSwap = new Queue();
-				while (Playing) {
+				while (Playing && qPath.Count > 0) {
 					Vector3 nextPos = (Vector3) qPath.Dequeue();
 					if (qSwap.Count == 0) {
 						transform.position = nextPos;
@@ -241,7 +241,7 @@ namespace DORDAVIO.Effect {
 				qPath.Push(transform.position);
 
 				Stack qSwap = new Stack();
-				while (Playing) {
+				while (Playing && qPath.Count > 0) {
 					Vector3 nextPos = (Vector3) qPath.Pop();
 					if (qSwap.Count == 0) {
 						transform.position = nextPos;
