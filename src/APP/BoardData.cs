@@ -26,9 +26,8 @@ namespace APP
             get
             {
                 // Lazily created; not thread-safe, which Unity main-thread use doesn't need.
-                BoardData instance = (_instance == null) ? new BoardData() : _instance;
-                _instance = instance;
-                return instance;
+                _instance = (_instance == null) ? new BoardData() : _instance;
+                return _instance;
             }
         }
 

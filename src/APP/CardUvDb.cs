@@ -19,9 +19,8 @@ namespace APP
         {
             get
             {
-                CardUvDb instance = (_instance == null) ? new CardUvDb() : _instance;
-                _instance = instance;
-                return instance;
+                _instance = (_instance == null) ? new CardUvDb() : _instance;
+                return _instance;
             }
         } 
             

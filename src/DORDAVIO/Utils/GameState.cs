@@ -10,9 +10,8 @@ namespace DORDAVIO.Utils {
 		private static GameState _me = null;
 		public static GameState Instance {
 			get {
-				GameState me = (_me == null)?new GameState():_me;
-				_me = me;
-				return me;
+				_me = (_me == null)?new GameState():_me;
+				return _me;
 			}
 		}
 

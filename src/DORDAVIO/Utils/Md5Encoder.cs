@@ -10,9 +10,8 @@ namespace DORDAVIO.Utils {
 		private static Md5Encoder _instance = null;
 		public static Md5Encoder Instance {
 			get {
-				Md5Encoder temp = (_instance == null)?new Md5Encoder():_instance;
-				_instance = temp;
-				return temp;
+				_instance = (_instance == null)?new Md5Encoder():_instance;
+				return _instance;
 			}
 		}
 
