@@ -12,11 +12,11 @@ namespace APP{
 
 		void Awake () {
 
-			int _heightP = Screen.height;
-			int _widthP = Screen.width;
+			int screenHeight = Screen.height;
+			int screenWidth = Screen.width;
 			
 			_heightC = Camera.main.orthographicSize * 2;
-			_widthC = _heightC * _widthP / _heightP;
+			_widthC = _heightC * screenWidth / screenHeight;
 		}
 
 		public void Initialize(){
@@ -42,20 +42,20 @@ namespace APP{
 
 				// Each card sits one CARD_LAYER_STEP_Z nearer the camera than the one below it, so
 				// later cards draw on top.
-				Vector3 _pos = new Vector3(localPos.x,localPos.y,localPos.z - ((float)Constant.CARD_LAYER_STEP_Z * (i+1)));
+				Vector3 cardAnchor = new Vector3(localPos.x,localPos.y,localPos.z - Constant.CARD_LAYER_STEP_Z * (i+1));
 				// Card objects are named by their card value; an existing one is moved rather than
 				// created again, so a redraw reuses cards.
-				GameObject card_ = GameObject.Find (string.Empty + cards[i]);
-				if(card_ == null){
+				GameObject card = GameObject.Find (string.Empty + cards[i]);
+				if(card == null){
 
-					card_ = (GameObject)Instantiate (pCard,_pos,Quaternion.identity);
-					card_.tag = Constant.TAG_CARD;
-					card_.name = string.Empty + cards[i];
-					card_.SendMessage("Initialize",cards[i],SendMessageOptions.DontRequireReceiver);
+					card = (GameObject)Instantiate (pCard,cardAnchor,Quaternion.identity);
+					card.tag = Constant.TAG_CARD;
+					card.name = string.Empty + cards[i];
+					card.SendMessage("Initialize",cards[i],SendMessageOptions.DontRequireReceiver);
 				}else{
-					card_.transform.localPosition = _pos;
+					card.transform.localPosition = cardAnchor;
 				}
-				card_.SendMessage("SetHolder",this.gameObject,SendMessageOptions.DontRequireReceiver);
+				card.SendMessage("SetHolder",this.gameObject,SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
@@ -70,15 +70,15 @@ namespace APP{
 
 			for (int i = 0; i < cards.Count; ++i){
 				
-				Vector3 _pos = new Vector3(localPos.x,localPos.y, 
-				                           localPos.z - ((float)Constant.CARD_LAYER_STEP_Z * (holderCards.Count+i+1)));
+				Vector3 cardAnchor = new Vector3(localPos.x,localPos.y, 
+				                           localPos.z - Constant.CARD_LAYER_STEP_Z * (holderCards.Count+i+1));
 				              
 				
-				GameObject card_ = GameObject.Find (string.Empty + cards[i]);
-				if(card_ != null){
+				GameObject card = GameObject.Find (string.Empty + cards[i]);
+				if(card != null){
 
-					card_.transform.localPosition = _pos;
-					card_.SendMessage("SetHolder",this.gameObject,SendMessageOptions.DontRequireReceiver);
+					card.transform.localPosition = cardAnchor;
+					card.SendMessage("SetHolder",this.gameObject,SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			
@@ -103,13 +103,13 @@ namespace APP{
 			}
 			Vector3 localPos = transform.localPosition;
 			for (int i = idx; i < holderCards.Count; ++i){
-				Vector3 _pos = new Vector3(localPos.x, localPos.y, 
-				                           localPos.z - ((float)Constant.CARD_LAYER_STEP_Z * (i+1)));
+				Vector3 cardAnchor = new Vector3(localPos.x, localPos.y, 
+				                           localPos.z - Constant.CARD_LAYER_STEP_Z * (i+1));
 				
 				
-				GameObject card_ = GameObject.Find (string.Empty + holderCards[i]);
-				if(card_ != null){			    
-					card_.transform.localPosition = _pos;
+				GameObject card = GameObject.Find (string.Empty + holderCards[i]);
+				if(card != null){			    
+					card.transform.localPosition = cardAnchor;
 				}
 			}
 		}
@@ -130,11 +130,11 @@ namespace APP{
 				return;
 			}
 						
-			CardCtrl __cardCtrl = other.gameObject.GetComponent<CardCtrl>();
-			if (__cardCtrl != null){
+			CardCtrl cardCtrl = other.gameObject.GetComponent<CardCtrl>();
+			if (cardCtrl != null){
 				// Whether the dragged stack may drop here is decided by BoardData for this holder
 				// when the card's collider enters.
-				__cardCtrl.Joinable = BoardData.Instance.isJoinable(__cardCtrl.Parasites, holderIdx);
+				cardCtrl.Joinable = BoardData.Instance.isJoinable(cardCtrl.Parasites, holderIdx);
 			}
 		}
 	}
