@@ -84,8 +84,7 @@ namespace APP{
 			
 			// The larger axis of movement decides the swipe direction; equal movement counts as
 			// vertical.
-			bool _isHoriForward = (Mathf.Abs(firstPos.x - secondPos.x) > Mathf.Abs(firstPos.y - secondPos.y)) 
-				? true : false;
+			bool _isHoriForward = Mathf.Abs(firstPos.x - secondPos.x) > Mathf.Abs(firstPos.y - secondPos.y);
 			
 			EDirection _direction = EDirection.Right;
 			
