@@ -275,9 +275,9 @@ namespace APP
         /// </summary>
         private bool isTwoCardSuite(int underV, int aboveV)
         {
-            int underV_Suite = (underV - (underV %  4)) / 4;
-            int aboveV_Suite = (aboveV - (aboveV % 4)) / 4;
-            if (aboveV_Suite == underV_Suite - 1 && (underV + aboveV) % 2 == 1)
+            int underRank = (underV - (underV %  4)) / 4;
+            int aboveRank = (aboveV - (aboveV % 4)) / 4;
+            if (aboveRank == underRank - 1 && (underV + aboveV) % 2 == 1)
             {
                 return true;
             }

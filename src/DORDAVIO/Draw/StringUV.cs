@@ -34,10 +34,10 @@ namespace DORDAVIO.Draw {
 
 		public void draw(string text) {
 			float textWidth = fontDB.GetStringLengthUv(text);
-			float YUvHeight = fontDB.GetCharUvHeight();
+			float charUvHeight = fontDB.GetCharUvHeight();
 			// This keeps the atlas aspect ratio. For example, a text width of 0.5 UV and a char
 			// height of 0.25 UV with Height 1 give an x scale of 2.
-			float scaleValue = textWidth / YUvHeight * Height;
+			float scaleValue = textWidth / charUvHeight * Height;
 			transform.localScale = new Vector3(scaleValue, Height, 0.1f);
 			// The alignment shift replaces the one of the last draw, so redraws keep the text in place.
 			float shift = 0f;

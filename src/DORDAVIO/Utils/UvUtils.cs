@@ -25,34 +25,34 @@ namespace DORDAVIO.Utils {
 		/// example, 64x32 at (0,0) in a 256x256 texture gives a bottom-left of (0, 0.875) and a
 		/// size of (0.25, 0.125).
 		/// </summary>
-		public UVZone getUvZone(ImageZone imgRect, Vector2 textSize){
-			if (textSize.x <= 0 || textSize.y <= 0
-			    || imgRect.topLeftPosition.x > textSize.x
-			    || imgRect.topLeftPosition.y > textSize.y) {
+		public UVZone getUvZone(ImageZone imgRect, Vector2 texSize){
+			if (texSize.x <= 0 || texSize.y <= 0
+			    || imgRect.topLeftPosition.x > texSize.x
+			    || imgRect.topLeftPosition.y > texSize.y) {
 				return null;
 			}
 			
 			//Width, height
-			float finalHeight = imgRect.topLeftPosition.y + imgRect.height > textSize.y ? textSize.y - imgRect.topLeftPosition.y : imgRect.height;
+			float finalHeight = imgRect.topLeftPosition.y + imgRect.height > texSize.y ? texSize.y - imgRect.topLeftPosition.y : imgRect.height;
 			// The part past the texture edge is cut off.
-			float finalWidth = imgRect.topLeftPosition.x + imgRect.width > textSize.x ? textSize.x - imgRect.topLeftPosition.x : imgRect.width;
+			float finalWidth = imgRect.topLeftPosition.x + imgRect.width > texSize.x ? texSize.x - imgRect.topLeftPosition.x : imgRect.width;
 			
-			Vector2 bottomLeftPoint = new Vector2(imgRect.topLeftPosition.x / textSize.x, 1 - (imgRect.topLeftPosition.y + finalHeight) / textSize.y);
+			Vector2 bottomLeftPoint = new Vector2(imgRect.topLeftPosition.x / texSize.x, 1 - (imgRect.topLeftPosition.y + finalHeight) / texSize.y);
 			
-			return new UVZone(bottomLeftPoint, finalWidth / textSize.x, finalHeight / textSize.y);
+			return new UVZone(bottomLeftPoint, finalWidth / texSize.x, finalHeight / texSize.y);
 		}
 		
 		public UVZone getUvZone(ImageZone imgRect, Material material){
 			// The material must have a mainTexture.
-			Vector2 textSize = new Vector2(material.mainTexture.width, material.mainTexture.height);
-			return this.getUvZone(imgRect, textSize);
+			Vector2 texSize = new Vector2(material.mainTexture.width, material.mainTexture.height);
+			return this.getUvZone(imgRect, texSize);
 		}
 		
 		/// <summary>
 		/// A null zone passes through as null.
 		/// </summary>
-		public Vector2[] getUvPoints(ImageZone imgRec, Vector2 textSize) {
-			UVZone uvZone = this.getUvZone(imgRec, textSize);
+		public Vector2[] getUvPoints(ImageZone imgRec, Vector2 texSize) {
+			UVZone uvZone = this.getUvZone(imgRec, texSize);
 			if (uvZone != null) {
 				return uvZone.getUVPoints();
 			}

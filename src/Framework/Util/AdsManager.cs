@@ -17,7 +17,7 @@ namespace Framework.Util
 
         private bool swapAds = true;
 
-        private int SHOW_BANNER_TIME_RELAY = 30;
+        private int SHOW_BANNER_TIME_DELAY = 30;
         private int SHOW_INTERVAL_TIME_SEQ = 180;
 
         void Awake()
@@ -42,7 +42,7 @@ namespace Framework.Util
         void Start()
         {
             // First banner after 30 seconds; interstitials every 180 seconds.
-            StartCoroutine(ieShowBanner(SHOW_BANNER_TIME_RELAY));
+            StartCoroutine(ieShowBanner(SHOW_BANNER_TIME_DELAY));
             StartCoroutine(ieShowInterstitial(SHOW_INTERVAL_TIME_SEQ));
         }
         
@@ -85,9 +85,9 @@ namespace Framework.Util
             return new AdRequest.Builder().Build();
         }
 
-        IEnumerator ieShowBanner(int timeRelay)
+        IEnumerator ieShowBanner(int timeDelay)
         {
-            yield return new WaitForSeconds(timeRelay);
+            yield return new WaitForSeconds(timeDelay);
 
             // Every 90 seconds the StartApp bottom banner is removed and the AdMob banner shown
             // again.
