@@ -72,7 +72,7 @@ namespace APP
                 }
                 int value =  int.Parse(inp[0]);
                 Vector2 zoneP = new Vector2(int.Parse(inp[1]), int.Parse(inp[2]));
-                DORDAVIO.Entity.ImageZone image = new ImageZone(zoneP, (int)_cardSize.x, (int)_cardSize.y);
+                ImageZone image = new ImageZone(zoneP, (int)_cardSize.x, (int)_cardSize.y);
 
                 UVZone zone = UvUtils.Instance.getUvZone(image, _textureSize);
 

@@ -54,8 +54,8 @@ namespace APP
 			
 			// Unlike the code above, camera and the AdsManager component are used here without a
 			// null check.
-			Framework.Util.AdsManager admob = camera.GetComponent<Framework.Util.AdsManager>();
-			admob.ShowInterstitial();
+			Framework.Util.AdsManager adsManager = camera.GetComponent<Framework.Util.AdsManager>();
+			adsManager.ShowInterstitial();
         }
     }
 }

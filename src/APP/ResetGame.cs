@@ -49,8 +49,8 @@ namespace APP
 				
 			    // An interstitial request follows every reset attempt whenever the camera exists,
 			    // even when GameManager is missing.
-			    Framework.Util.AdsManager admob = camera.GetComponent<Framework.Util.AdsManager>();
-			    admob.ShowInterstitial();
+			    Framework.Util.AdsManager adsManager = camera.GetComponent<Framework.Util.AdsManager>();
+			    adsManager.ShowInterstitial();
             }
         }
     }

@@ -14,12 +14,12 @@ namespace APP{
 
 		public string FontDbConfig;
 
-		private DORDAVIO.Utils.FontDB fontDB;
+		private FontDB fontDB;
 		private float alignShift;
 		
 		void Start(){
 			renderer.material = TextureMaterial;
-			fontDB = new DORDAVIO.Utils.FontDB(FontDbConfig);
+			fontDB = new FontDB(FontDbConfig);
 						
 			// The timer starts counting as soon as the object starts; StopTimer stops it by the
 			// same coroutine name.
@@ -55,45 +55,45 @@ namespace APP{
 		public void draw(string text){
 			
 			//scale
-			float _strLength = fontDB.GetStringLengthUv(text);
-			float _heightChar = fontDB.GetCharUvHeight();
+			float strLength = fontDB.GetStringLengthUv(text);
+			float heightChar = fontDB.GetCharUvHeight();
 			// The quad width is in proportion to the text's UV length relative to one character's
 			// height, e.g. a length of 2.5 over a height of 0.5 with Height 1 gives scaleX 5.
-			float _scaleX = _strLength / _heightChar * Height;
-			transform.localScale = new Vector3(_scaleX,Height,0.1f);
-			float _shift = 0;
+			float scaleX = strLength / heightChar * Height;
+			transform.localScale = new Vector3(scaleX,Height,0.1f);
+			float shift = 0;
 			switch (TextAlign){
 				case Alignment.Left:
 					// Left and right alignment move the position by half the width; the shift of the
 					// last draw is taken back, so repeated draws keep the text in place.
-					_shift = _scaleX/2;
+					shift = scaleX/2;
 					break;
 				case Alignment.Right:
-					_shift = -_scaleX/2;
+					shift = -scaleX/2;
 					break;									
 				default:								
 					break;
 			}
-			transform.position += new Vector3(_shift - alignShift,0,0);
-			alignShift = _shift;
+			transform.position += new Vector3(shift - alignShift,0,0);
+			alignShift = shift;
 			
-			int _length = text.Length;												//num char
-			Vector3[] newVertices = new Vector3[_length*4];
-			Vector2[] newUV = new Vector2[_length*4];
-			int[] newTriangles = new int[_length*6];
-			Vector3[] newNormals = new Vector3[_length*4];
+			int textLength = text.Length;												//num char
+			Vector3[] newVertices = new Vector3[textLength*4];
+			Vector2[] newUV = new Vector2[textLength*4];
+			int[] newTriangles = new int[textLength*6];
+			Vector3[] newNormals = new Vector3[textLength*4];
 			
 			// Vertices run from -0.5 to 0.5, centering the text on the transform before scaling.
 			Vector3 offSet = new Vector3(0.5f,0.5f,0);
 			
 			Vector3 inc = Vector3.zero;
 			
-			for(int i = 0; i < _length; ++i){
+			for(int i = 0; i < textLength; ++i){
 				
 				if (text[i] == ' '){
 					// Spaces only move the pen; their four vertices and six indices stay zero,
 					// which gives degenerate triangles.
-					inc += new Vector3(fontDB.GetWhitespaceUvWidth()/_strLength,0,0);
+					inc += new Vector3(fontDB.GetWhitespaceUvWidth()/strLength,0,0);
 				
 				}else{
 					
@@ -101,7 +101,7 @@ namespace APP{
 					
 					// Widths are normalized by the total string length, so the glyphs together
 					// fill the width 0..1.
-					float charWidth = uvZone.width/_strLength;
+					float charWidth = uvZone.width/strLength;
 					
 					newVertices[i*4] = inc - offSet;
 					newVertices[i*4 + 1] = inc + new Vector3(charWidth,1,0) - offSet;

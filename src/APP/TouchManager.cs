@@ -84,25 +84,25 @@ namespace APP{
 			
 			// The larger axis of movement decides the swipe direction; equal movement counts as
 			// vertical.
-			bool _isHoriForward = Mathf.Abs(firstPos.x - secondPos.x) > Mathf.Abs(firstPos.y - secondPos.y);
+			bool isHoriForward = Mathf.Abs(firstPos.x - secondPos.x) > Mathf.Abs(firstPos.y - secondPos.y);
 			
-			EDirection _direction = EDirection.Right;
+			EDirection direction = EDirection.Right;
 			
-			if (_isHoriForward){
+			if (isHoriForward){
 				if (firstPos.x < secondPos.x){
-					_direction = EDirection.Right;
+					direction = EDirection.Right;
 				}else{
-					_direction = EDirection.Left;
+					direction = EDirection.Left;
 				}
 			}else{
 				if (firstPos.y < secondPos.y){
-					_direction = EDirection.Up;
+					direction = EDirection.Up;
 				}else{
-					_direction = EDirection.Down;
+					direction = EDirection.Down;
 				}
 			}
 			
-			transform.gameObject.SendMessage("name_of_function_process_swipe_screen",_direction,SendMessageOptions.DontRequireReceiver);
+			transform.gameObject.SendMessage("name_of_function_process_swipe_screen",direction,SendMessageOptions.DontRequireReceiver);
 		}
 		#endregion
 	}
